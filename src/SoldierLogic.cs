@@ -63,6 +63,10 @@ public class SoldierLogic : MonoBehaviour {
 
         //Get Nav mesh agent
         agent = GetComponent<UnityEngine.AI.NavMeshAgent>();
+
+		// Find own launcher and raycast object among the children
+		weaponLauncher = GetComponentInChildren<WeaponLauncher>().gameObject;
+		raycastObject = GetComponentInChildren<Raycast>().gameObject;
 	}
 
 	void Update()
@@ -119,6 +123,10 @@ public class SoldierLogic : MonoBehaviour {
 
 		//Stop moving
 		agent.speed = 0;
+
+		// Fire while the raycast sees the player
+		if (raycastObject.GetComponent<Raycast>().playerInView)
+			weaponLauncher.GetComponent<WeaponLauncher>().Shoot();
     }
 
 	// Enemy die

@@ -44,6 +44,26 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
+    public void SoldiersInRangeShootThePlayerDeadThenIdleAndTheEndScreenComes()
+    {
+        Play();
+        Engine.Run(10);
+        Assert.InRange(hand.health, 1, 99);
+        for (int frame = 0; frame < 3000 && hand.health > 0; frame++)
+            Engine.Run(Engine.frameTime);
+        Assert.Equal("0%", hand.playerHealth.text);
+        Assert.False(hand.UI[0].activeInHierarchy);
+        Assert.Equal("death_camera", Playing(hand.deathCamera));
+
+        Engine.Run(0.1f);
+        Assert.All(Soldiers(), s => Assert.Equal("idle", Playing(s.gameObject)));
+        Engine.Run(3.8f);
+        Assert.Equal(2, Engine.LoadedScene);
+        Engine.Run(0.2f);
+        Assert.Equal(4, Engine.LoadedScene);
+    }
+
+    [Fact]
     public void PainFadeShowsTheColourAndFadesOut()
     {
         PainFade fade = new GameObject("Pain").AddComponent<PainFade>();
