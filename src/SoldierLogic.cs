@@ -152,8 +152,10 @@ public class SoldierLogic : MonoBehaviour {
 		
 		// Enemies killed
 		GameObject scriptManager = GameObject.Find("ScriptManager"); 
-		// The enemy count is checked right away, before the body is removed three seconds later.
+		// The enemy count is checked right away, with this soldier still in it; then the body
+		// leaves the enemies, so later deaths don't count it, and is removed three seconds later.
 		scriptManager.GetComponent<GameLogic>().CheckEnemyCount(); 
+		transform.parent = null;
 
         //Remove enemy body after a while
         StartCoroutine(RemoveBody ()); 

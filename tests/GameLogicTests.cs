@@ -49,9 +49,10 @@ public class GameLogicTests : GameTest
         SoldierLogic[] soldiers = Soldiers();
 
         Kill(soldiers[0]);
-        Engine.Run(3.1f);
+        Engine.Run(1.1f);
         Assert.False(logic.timerContainer.activeInHierarchy);
 
+        // Within 3 s of the first, while its body is still there.
         Kill(soldiers[1]);
         Engine.Run(1.1f);
         Assert.True(logic.timerContainer.activeInHierarchy);
