@@ -29,7 +29,7 @@ public static class Program
                 Run(seconds);
             else if (!Press(words[0]))
             {
-                Console.WriteLine("Unknown command '" + line.Trim() + "'. Commands: " + Commands);
+                Console.WriteLine("'" + line.Trim() + "' is not a command here. Commands: " + Commands);
                 continue;
             }
             Console.WriteLine(Status());

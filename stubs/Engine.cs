@@ -75,19 +75,12 @@ namespace UnityEngine
         // Finds active objects only.
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            if (!Send(methodName) && options == SendMessageOptions.RequireReceiver)
-                Debug.Log("SendMessage " + methodName + " has no receiver!");
-        }
+        public void SendMessage(string methodName, SendMessageOptions options) => Send(methodName);
 
         public void SendMessageUpwards(string methodName, SendMessageOptions options)
         {
-            bool received = false;
             for (Transform t = transform; !(t is null); t = t.parent)
-                received |= t.gameObject.Send(methodName);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.Log("SendMessage " + methodName + " has no receiver!");
+                t.gameObject.Send(methodName);
         }
 
         internal bool Send(string methodName, params object[] args)
@@ -100,7 +93,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public class Component : Object
     {

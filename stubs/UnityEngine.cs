@@ -63,7 +63,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -103,7 +103,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Prefs[key] = value;
         public static void SetFloat(string key, float value) => Prefs[key] = value;
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 
         public static void Save() => File.WriteAllLines(Engine.PrefsPath,
             Prefs.Select(p => p.Key + "\t" + (p.Value is int ? "int" : "float") + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
@@ -174,7 +173,7 @@ namespace UnityEngine
         public float length;
     }
 
-    public enum QueueMode { CompleteOthers, PlayNow }
+    public enum QueueMode { CompleteOthers }
 
     /// <summary>Records the clip asked to play and those queued after it.</summary>
     public class Animation : Behaviour
