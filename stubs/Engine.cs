@@ -256,7 +256,6 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.now += Time.deltaTime;
-            keysDown.Clear();
             keysDown.UnionWith(pressed);
             pressed.Clear();
 
