@@ -145,7 +145,10 @@ public static class Scenes
         logic.enemies = Make("enemies", null);
         logic.items = Make("items", null);
         for (int i = 0; i < pickups.Length; i++)
-            Make(pickups[i].name, logic.items, 4 - 8 * i, -3, pickups[i].tag).AddComponent<Collider>();
+        {
+            Vector3 at = logic.pickupPoints[i].transform.position;
+            Make(pickups[i].name, logic.items, at.x, at.z, pickups[i].tag).AddComponent<Collider>();
+        }
         logic.timerContainer = Make("TimerContainer", null);
         logic.waveWaitTime_txt = Make("WaveTimer", logic.timerContainer).AddComponent<Text>();
         logic.timerContainer.SetActive(false);

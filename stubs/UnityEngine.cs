@@ -154,8 +154,8 @@ namespace UnityEngine
                     continue;
                 Vector3 toCentre = o.transform.position - origin;
                 float along = Vector3.Dot(toCentre, dir), r2 = c.radius * c.radius;
-                float miss2 = Vector3.Dot(toCentre, toCentre) - along * along;
-                if (Vector3.Dot(toCentre, toCentre) <= r2 || along < 0 || miss2 > r2)
+                float centre2 = Vector3.Dot(toCentre, toCentre), miss2 = centre2 - along * along;
+                if (centre2 <= r2 || along < 0 || miss2 > r2)
                     continue;
                 float distance = along - (float)Math.Sqrt(r2 - miss2);
                 if (distance <= nearest)
