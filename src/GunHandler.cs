@@ -294,11 +294,13 @@ public class GunHandler : MonoBehaviour
         int m = Random.Range(3, 6);
 
         health = health - m;
-        // Clamped so the health display never goes negative.
+        // Clamped so the health display never goes negative; only the hit that ends the player
+        // starts the death, not later hits during the death delay.
         if (health <= 0)
         {
+            if (health + m > 0)
+                StartCoroutine(FinishGame());
             health = 0;
-            StartCoroutine(FinishGame());
         }
        
         playerHealth.text = "" + health + "%";

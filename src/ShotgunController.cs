@@ -94,8 +94,8 @@ public class ShotgunController : MonoBehaviour {
 	}
 	
 	IEnumerator NotReloading () {
-		// The flag clears after a fixed second regardless of the queued clips' total length.
-		yield return new WaitForSeconds(1);
+		// The flag clears once the start, the three loops and the end have played.
+		yield return new WaitForSeconds(reloadStartAnimation.length + reloadLoopAnimation.length * 3 + reloadEndAnimation.length);
 		GameObject gunHandler = GetComponentInParent<GunHandler>().gameObject;
 		gunHandler.GetComponent<GunHandler>().isReloading = false;
 	}

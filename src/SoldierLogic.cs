@@ -178,9 +178,8 @@ public class SoldierLogic : MonoBehaviour {
 			int damage = Random.Range(20, 40);
 			health -= damage;
 			
-			// Death needs health below zero, so exactly zero survives; from 100 it takes at least
-			// four hits.
-			if(health < 0)
+			// Death comes at zero or below; from 100 it takes at least three hits.
+			if(health <= 0)
             {
 				Die(); 
 			}

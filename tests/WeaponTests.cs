@@ -92,6 +92,16 @@ public class WeaponTests : GameTest
         Assert.Equal("pistol_reload", Playing(hand.pistol));
         Engine.Run(0.6f);
         Assert.Equal("pistol_idle", Playing(hand.pistol));
+
+        // The shotgun's reload is its start, three loops and end: 2.5 s here.
+        hand.ChangeWeapon();
+        Engine.Run(0.3f);
+        Launcher(hand.shotgun).Ammo = 5;
+        hand.ReloadButtonPressed();
+        Engine.Run(2.3f);
+        Assert.Equal("shotgun_reload_start", Playing(hand.shotgun));
+        Engine.Run(0.3f);
+        Assert.Equal("shotgun_idle", Playing(hand.shotgun));
     }
 
     [Fact]
