@@ -52,7 +52,7 @@ public abstract class GameTest : IDisposable
 
     protected static void Kill(SoldierLogic soldier)
     {
-        while (soldier.health >= 0)
+        while (soldier.health > 0)
             soldier.DecreaseHealth();
     }
 

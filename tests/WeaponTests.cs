@@ -85,23 +85,19 @@ public class WeaponTests : GameTest
         Engine.Run(Engine.frameTime);
         Assert.Equal("pistol_idle", Playing(hand.pistol));
 
-        // Standing still waits for the reload to finish.
-        Launcher(hand.pistol).Ammo = 5;
-        hand.ReloadButtonPressed();
-        Engine.Run(1);
-        Assert.Equal("pistol_reload", Playing(hand.pistol));
-        Engine.Run(0.6f);
-        Assert.Equal("pistol_idle", Playing(hand.pistol));
-
-        // The shotgun's reload is its start, three loops and end: 2.5 s here.
-        hand.ChangeWeapon();
-        Engine.Run(0.3f);
-        Launcher(hand.shotgun).Ammo = 5;
-        hand.ReloadButtonPressed();
-        Engine.Run(2.3f);
-        Assert.Equal("shotgun_reload_start", Playing(hand.shotgun));
-        Engine.Run(0.3f);
-        Assert.Equal("shotgun_idle", Playing(hand.shotgun));
+        // Standing still waits for the reload to finish: the pistol's clip, or the shotgun's start,
+        // three loops and end (2.5 s here).
+        foreach ((GameObject gun, float during, string clip) in new[] { (hand.pistol, 1f, "pistol_reload"), (hand.shotgun, 2.3f, "shotgun_reload_start") })
+        {
+            Launcher(gun).Ammo = 5;
+            hand.ReloadButtonPressed();
+            Engine.Run(during);
+            Assert.Equal(clip, Playing(gun));
+            Engine.Run(0.6f);
+            Assert.Equal(gun.tag.ToLower() + "_idle", Playing(gun));
+            hand.ChangeWeapon();
+            Engine.Run(0.3f);
+        }
     }
 
     [Fact]
