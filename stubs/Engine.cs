@@ -83,13 +83,11 @@ namespace UnityEngine
                 t.gameObject.Send(methodName);
         }
 
-        internal bool Send(string methodName, params object[] args)
+        internal void Send(string methodName, params object[] args)
         {
-            bool received = false;
             if (activeInHierarchy)
                 foreach (Component c in components.ToArray())
-                    received |= Engine.Call(c, methodName, args);
-            return received;
+                    Engine.Call(c, methodName, args);
         }
     }
 
@@ -350,15 +348,13 @@ namespace UnityEngine
             return copy;
         }
 
-        // Calls a message method by name, public or not; false when the component has none.
-        internal static bool Call(Component c, string name, params object[] args)
+        // Calls a message method by name, public or not, if the component has one.
+        internal static void Call(Component c, string name, params object[] args)
         {
             if (!methods.TryGetValue((c.GetType(), name), out MethodInfo method))
                 methods[(c.GetType(), name)] = method = c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method == null || method.GetParameters().Length != args.Length)
-                return false;
-            method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
-            return true;
+            if (method != null && method.GetParameters().Length == args.Length)
+                method.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
     }
 }

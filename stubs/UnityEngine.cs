@@ -196,18 +196,17 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    /// <summary>Records one-shots; music is only playing or not.</summary>
+    /// <summary>Records one-shots; music is only playing or not, and starts on Awake when it has a clip.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool playOnAwake = true;
         bool paused;
         public bool isPlaying { get; private set; }
         public List<AudioClip> oneShots { get; } = new List<AudioClip>();
 
         void Awake()
         {
-            if (playOnAwake && clip)
+            if (clip)
                 Play();
         }
 
