@@ -55,7 +55,7 @@ public class GameLogic : MonoBehaviour
     IEnumerator waitToFormWave()
     {
         yield return new WaitForSeconds(1);
-        ABC();
+        MeasureSpawnDistances();
     }
 
     IEnumerator CreateNewWave()
@@ -133,10 +133,10 @@ public class GameLogic : MonoBehaviour
     {
         for(int i = 0; i < pickupPoints.Length; i++)
         {
-            GameObject pickup_ = Instantiate(pickupItems[Random.Range(0, pickupItems.Length)],
+            GameObject pickup = Instantiate(pickupItems[Random.Range(0, pickupItems.Length)],
                                                     pickupPoints[i].transform.position,
                                                     Quaternion.identity);
-            pickup_.transform.parent = items.transform;
+            pickup.transform.parent = items.transform;
         }
     }
 
@@ -155,10 +155,10 @@ public class GameLogic : MonoBehaviour
         CreatePickupItems();
     }
 
-    void ABC()
+    void MeasureSpawnDistances()
     {
-        // Captured once so that DEF recomputes distances from the same position and exact float
-        // equality can match them.
+        // Captured once so that OrderSpawnPoints recomputes distances from the same position and
+        // exact float equality can match them.
         tempPlayerPosition = player.transform.position;
 
         for(int i = 0; i < distance.Length; i++)
@@ -169,11 +169,11 @@ public class GameLogic : MonoBehaviour
         // Ascending order puts the nearest spawn point first. spawnPoints needs at least
         // distance.Length entries.
         System.Array.Sort(distance);
-        DEF();
+        OrderSpawnPoints();
 
     }
 
-    void DEF()
+    void OrderSpawnPoints()
     {
         for(int i = 0; i < distance.Length; i++)
         {
