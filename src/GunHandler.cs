@@ -263,11 +263,11 @@ public class GunHandler : MonoBehaviour
                 Destroy(col.gameObject);
             }
 
-            StartCoroutine(ItemFunction());
+            StartCoroutine(ResetItemPicked());
         }
     }
 
-    IEnumerator ItemFunction()
+    IEnumerator ResetItemPicked()
     {
         yield return new WaitForSeconds(0.5f);
         itemPicked = false;
@@ -285,20 +285,19 @@ public class GunHandler : MonoBehaviour
             {
                 blood.SetActive(true);
                 PlaySound();
-            blood.SetActive(true);
             StartCoroutine(bloodoff());
             }
         }
 
         // Integer Random.Range excludes the max, so each hit costs 3 to 5.
-        int m = Random.Range(3, 6);
+        int damage = Random.Range(3, 6);
 
-        health = health - m;
+        health = health - damage;
         // Clamped so the health display never goes negative; only the hit that ends the player
         // starts the death, not later hits during the death delay.
         if (health <= 0)
         {
-            if (health + m > 0)
+            if (health + damage > 0)
                 StartCoroutine(FinishGame());
             health = 0;
         }
