@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class Raycast : MonoBehaviour
 {
-    // Fwd (raycast), hitted
+    // Fwd (raycast), hit
     Vector3 fwd;
-    RaycastHit hitted;
+    RaycastHit hit;
     [HideInInspector] public bool playerInView;
 
     // Init
@@ -25,10 +25,10 @@ public class Raycast : MonoBehaviour
         fwd = transform.forward;
         Debug.DrawRay(transform.position, fwd, Color.black);
         // When the ray hits nothing within 1000 units playerInView keeps its last value.
-        if (Physics.Raycast(transform.position, fwd, out hitted, 1000f))
+        if (Physics.Raycast(transform.position, fwd, out hit, 1000f))
         {
             // A hit on the terrain also counts as seeing the player.
-            if (hitted.collider.name == "Player" || hitted.collider.name == "Terrain")
+            if (hit.collider.name == "Player" || hit.collider.name == "Terrain")
             {
                 playerInView = true;
             } else {
