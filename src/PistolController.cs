@@ -79,8 +79,7 @@ public class PistolController : MonoBehaviour {
 	// Play reload animation
 	public void PlayReloadAnimation () {
 		// Gun handler
-		GameObject gunHandler = GetComponentInParent<GunHandler>().gameObject;
-		gunHandler.GetComponent<GunHandler>().isReloading = true;
+		GetComponentInParent<GunHandler>().isReloading = true;
 		
 		// Sets isReloading before the crossfade so other code sees the reload at once.
 		anim.CrossFade(reloadAnimation.name, 0.5f);
@@ -91,7 +90,6 @@ public class PistolController : MonoBehaviour {
 	IEnumerator NotReloading () {
 		// The flag stays set for exactly the clip length, not counting the 0.5 second crossfade.
 		yield return new WaitForSeconds(reloadAnimation.length); 
-		GameObject gunHandler = GetComponentInParent<GunHandler>().gameObject;
-		gunHandler.GetComponent<GunHandler>().isReloading = false;
+		GetComponentInParent<GunHandler>().isReloading = false;
 	}
 }

@@ -93,8 +93,7 @@ public class RifleController : MonoBehaviour
 	public void PlayReloadAnimation()
 	{
 		// Gun handler
-		GameObject gunHandler = GetComponentInParent<GunHandler>().gameObject;
-		gunHandler.GetComponent<GunHandler>().isReloading = true;
+		GetComponentInParent<GunHandler>().isReloading = true;
 		
 		// isReloading is set before this crossfade so other code treats the gun as busy
 		// immediately.
@@ -108,7 +107,6 @@ public class RifleController : MonoBehaviour
 		// Clears the reload flag after one reload clip length; calling again while reloading
 		// starts a second timer.
 		yield return new WaitForSeconds(reloadAnimation.length); 
-		GameObject gunHandler = GetComponentInParent<GunHandler>().gameObject;
-		gunHandler.GetComponent<GunHandler>().isReloading = false;
+		GetComponentInParent<GunHandler>().isReloading = false;
 	}
 }

@@ -78,8 +78,7 @@ public class ShotgunController : MonoBehaviour {
 	// Play reload animation
 	public void PlayReloadAnimation () {
 		// Gun handler
-		GameObject gunHandler = GetComponentInParent<GunHandler>().gameObject;
-		gunHandler.GetComponent<GunHandler>().isReloading = true;
+		GetComponentInParent<GunHandler>().isReloading = true;
 		
 		// Play
 		anim.CrossFade(reloadStartAnimation.name, 0.5f);
@@ -96,7 +95,6 @@ public class ShotgunController : MonoBehaviour {
 	IEnumerator NotReloading () {
 		// The flag clears once the start, the three loops and the end have played.
 		yield return new WaitForSeconds(reloadStartAnimation.length + reloadLoopAnimation.length * 3 + reloadEndAnimation.length);
-		GameObject gunHandler = GetComponentInParent<GunHandler>().gameObject;
-		gunHandler.GetComponent<GunHandler>().isReloading = false;
+		GetComponentInParent<GunHandler>().isReloading = false;
 	}
 }
